@@ -143,11 +143,11 @@ public static class Host
         game.incorrectSound = Make<AudioSource>("incorrect");
         game.prefab = Person();
         game.heart = Make<Renderer>("Heart").gameObject;
-        game.head = Items("microwave", "Lamp", "Cactus");
+        game.head = Items("microwave", "Lamp");
         game.torso = Items("lady_body", "chair", "eggs");
         game.leftArm = Items("handbag", "tentacle");
         game.rightArm = Items("baguette", "Toast");
-        game.leftLeg = Items("lady_leg");
+        game.leftLeg = Items("lady_leg", "Cactus");
         game.rightLeg = Items("fire_hydrant", "flower_pot");
     }
 

@@ -1,4 +1,4 @@
-// One test a job, each played through the example's host as a player would, in one class: the engine's state is shared.
+// One test a job, played through the example's host as a player would; one class, as the engine's state is shared.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -39,6 +39,8 @@ public class GameTests
         Assert.Equal("60", game.timeText.text);
         Assert.Equal("0", game.scoreText.text);
         Assert.DoesNotContain("Didn't find anything", game.hintText.text);
+        var item = ((GameObject)typeof(GameController).GetField("thingToKnow", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game)).name;
+        Assert.Equal("Correct", Assert.Single(People(), person => Host.Worn(person).Contains(item)).name);
     }
 
     [Fact]
@@ -135,5 +137,8 @@ public class GameTests
         Host.Command("wait 1");
 
         Assert.All(People().Zip(before), pair => Assert.NotEqual(pair.Second, pair.First.position));
+
+        Host.Command("wait 30");
+        Assert.All(People().Zip(before), pair => Assert.InRange(Vector3.Distance(pair.Second, pair.First.position), 0f, 7.5f));
     }
 }

@@ -22,18 +22,12 @@ namespace UnityEngine
             PlayerLoop.destroyed.Add(obj);
         }
 
-        // keeps the root of a component's object
+        // keeps a component's object, which is a root
         public static void DontDestroyOnLoad(Object target)
         {
-            var transform = (target as Component)?.transform;
-
-            while (transform?.parent != null)
+            if (target is Component component)
             {
-                transform = transform.parent;
-            }
-            if (transform != null)
-            {
-                transform.gameObject.kept = true;
+                component.gameObject.kept = true;
             }
         }
 

@@ -34,7 +34,6 @@ namespace UnityEngine
         public Ray(Vector3 origin, Vector3 direction)
         {
             this.origin = origin;
-            direction.Normalize();
             this.direction = direction;
         }
     }

@@ -161,8 +161,8 @@ public class GameController : MonoBehaviour
 
     void CreateNumberOfPeople(int x, float xMax, float zMax)
     {
-        int randomNum = Random.Range(0, x - 1);
-        thingToKnow = allItems[Random.Range(0, allItems.Length - 1)];
+        int randomNum = Random.Range(0, x);
+        thingToKnow = allItems[Random.Range(0, allItems.Length)];
         Debug.Log("The specific item: " + thingToKnow.name);
         hintText.text = CreateHint(thingToKnow.name);
         var type = 0;
@@ -223,16 +223,17 @@ public class GameController : MonoBehaviour
                 }
                 else if (type == 0)
                 {
-                    torsoClothes = Instantiate(torso[Random.Range(0, torso.Length - 1)]);
+                    torsoClothes = Instantiate(torso[Random.Range(0, torso.Length)]);
 
-                    while (torsoClothes == thingToKnow)
+                    while (torsoClothes.name == thingToKnow.name + "(Clone)")
                     {
-                        torsoClothes = Instantiate(torso[Random.Range(0, torso.Length - 1)]);
+                        Destroy(torsoClothes);
+                        torsoClothes = Instantiate(torso[Random.Range(0, torso.Length)]);
                     }
                 }
                 else
                 {
-                    torsoClothes = Instantiate(torso[Random.Range(0, torso.Length - 1)]);
+                    torsoClothes = Instantiate(torso[Random.Range(0, torso.Length)]);
                 }
                 if (i == randomNum && type != 0)
                 {
@@ -254,14 +255,15 @@ public class GameController : MonoBehaviour
                 }
                 else if (type == 1)
                 {
-                    rArmClothes = Instantiate(rightArm[Random.Range(0, rightArm.Length - 1)]);
+                    rArmClothes = Instantiate(rightArm[Random.Range(0, rightArm.Length)]);
 
-                    while (rArmClothes == thingToKnow)
+                    while (rArmClothes.name == thingToKnow.name + "(Clone)")
                     {
-                        rArmClothes = Instantiate(rightArm[Random.Range(0, rightArm.Length - 1)]);
+                        Destroy(rArmClothes);
+                        rArmClothes = Instantiate(rightArm[Random.Range(0, rightArm.Length)]);
                     }
                 } else {
-                    rArmClothes = Instantiate(rightArm[Random.Range(0, rightArm.Length - 1)]);
+                    rArmClothes = Instantiate(rightArm[Random.Range(0, rightArm.Length)]);
                 }
                 rArmClothes.transform.SetParent(rightArmBone);
             }
@@ -279,14 +281,15 @@ public class GameController : MonoBehaviour
                 }
                 else if (type == 2)
                 {
-                    lArmClothes = Instantiate(leftArm[Random.Range(0, leftArm.Length - 1)]);
+                    lArmClothes = Instantiate(leftArm[Random.Range(0, leftArm.Length)]);
 
-                    while (lArmClothes == thingToKnow)
+                    while (lArmClothes.name == thingToKnow.name + "(Clone)")
                     {
-                        lArmClothes = Instantiate(leftArm[Random.Range(0, leftArm.Length - 1)]);
+                        Destroy(lArmClothes);
+                        lArmClothes = Instantiate(leftArm[Random.Range(0, leftArm.Length)]);
                     }
                 } else {
-                    lArmClothes = Instantiate(leftArm[Random.Range(0, leftArm.Length - 1)]);
+                    lArmClothes = Instantiate(leftArm[Random.Range(0, leftArm.Length)]);
                 }
                 lArmClothes.transform.SetParent(leftArmBone);
             }
@@ -305,14 +308,15 @@ public class GameController : MonoBehaviour
                 }
                 else if (type == 3)
                 {
-                    rLegClothes = Instantiate(rightLeg[Random.Range(0, rightLeg.Length - 1)]);
+                    rLegClothes = Instantiate(rightLeg[Random.Range(0, rightLeg.Length)]);
 
-                    while (rLegClothes == thingToKnow)
+                    while (rLegClothes.name == thingToKnow.name + "(Clone)")
                     {
-                        rLegClothes = Instantiate(rightLeg[Random.Range(0, rightLeg.Length - 1)]);
+                        Destroy(rLegClothes);
+                        rLegClothes = Instantiate(rightLeg[Random.Range(0, rightLeg.Length)]);
                     }
                 } else {
-                    rLegClothes = Instantiate(rightLeg[Random.Range(0, rightLeg.Length - 1)]);
+                    rLegClothes = Instantiate(rightLeg[Random.Range(0, rightLeg.Length)]);
                 }
                 rLegClothes.transform.SetParent(rightLegBone);
             }
@@ -331,14 +335,15 @@ public class GameController : MonoBehaviour
                 }
                 else if (type == 4)
                 {
-                    lLegClothes = Instantiate(leftLeg[Random.Range(0, leftLeg.Length - 1)]);
+                    lLegClothes = Instantiate(leftLeg[Random.Range(0, leftLeg.Length)]);
 
-                    while (lLegClothes == thingToKnow)
+                    while (lLegClothes.name == thingToKnow.name + "(Clone)")
                     {
-                        lLegClothes = Instantiate(leftLeg[Random.Range(0, leftLeg.Length - 1)]);
+                        Destroy(lLegClothes);
+                        lLegClothes = Instantiate(leftLeg[Random.Range(0, leftLeg.Length)]);
                     }
                 } else {
-                    lLegClothes = Instantiate(leftLeg[Random.Range(0, leftLeg.Length - 1)]);
+                    lLegClothes = Instantiate(leftLeg[Random.Range(0, leftLeg.Length)]);
                 }
                 lLegClothes.transform.SetParent(leftLegBone);
             }
@@ -356,14 +361,15 @@ public class GameController : MonoBehaviour
                 }
                 else if (type == 5)
                 {
-                    headClothes = Instantiate(head[Random.Range(0, head.Length - 1)]);
+                    headClothes = Instantiate(head[Random.Range(0, head.Length)]);
 
-                    while (headClothes == thingToKnow)
+                    while (headClothes.name == thingToKnow.name + "(Clone)")
                     {
-                        headClothes = Instantiate(head[Random.Range(0, head.Length - 1)]);
+                        Destroy(headClothes);
+                        headClothes = Instantiate(head[Random.Range(0, head.Length)]);
                     }
                 } else {
-                    headClothes = Instantiate(head[Random.Range(0, head.Length - 1)]);
+                    headClothes = Instantiate(head[Random.Range(0, head.Length)]);
                 }
                 if (i == randomNum && type != 5)
                 {

@@ -41,7 +41,7 @@ public class move : MonoBehaviour
         if (!isMoving)
         {
             var newPos = new Vector3(Random.Range(-normalizedPosition.x - rangeOfWalk, rangeOfWalk - normalizedPosition.x), transform.position.y, Random.Range(-normalizedPosition.z - rangeOfWalk, rangeOfWalk - normalizedPosition.z));
-            normalizedPosition.Set(newPos.x, 0f, newPos.z);
+            normalizedPosition.Set(normalizedPosition.x + newPos.x, 0f, normalizedPosition.z + newPos.z);
             endingPosition = startingPosition + normalizedPosition;
             isMoving = true;
             startTime = Time.time;

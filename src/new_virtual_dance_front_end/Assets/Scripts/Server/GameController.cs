@@ -35,8 +35,7 @@ public class GameController : MonoBehaviour
         scoreText2.text = "Score: ";
         scoreText.text = "0";
         timeText.text = "60";
-        var imp = head.Concat(torso).ToArray().Concat(leftArm).ToArray().Concat(rightArm).ToArray().Concat(leftLeg).ToArray().Concat(rightLeg).ToArray();
-        allItems = imp;
+        allItems = head.Concat(torso).Concat(leftArm).Concat(rightArm).Concat(leftLeg).Concat(rightLeg).ToArray();
         crowd = new GameObject[GameInfo.getCrowdSize() + 1];
         CreateNumberOfPeople(GameInfo.getCrowdSize(), xMax, zMax);
         InvokeRepeating("countDown", 1.0f, 1f);

@@ -58,8 +58,7 @@ public class GameController : MonoBehaviour
                     Destroy(hit.transform.gameObject);
                     CreateNumberOfPeople(1, xMax, zMax);
                     
-                    var a = System.Int32.Parse(scoreText.text) + 1;
-                    scoreText.text = "" + a;
+                    scoreText.text = "" + (System.Int32.Parse(scoreText.text) + 1);
                 }
                 else
                 {
@@ -113,9 +112,7 @@ public class GameController : MonoBehaviour
             SceneManager.LoadScene("End");
         }
 
-        var b = time - 1;
-
-        timeText.text = "" + b;
+        timeText.text = "" + (time - 1);
     }
 
     string CreateHint(string theName)

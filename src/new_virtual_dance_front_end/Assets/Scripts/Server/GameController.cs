@@ -207,8 +207,8 @@ public class GameController : MonoBehaviour
 
             if (personType != 0) //torso
             {
-                var clothingBase0 = createdPrefab.transform.Find("Cube").gameObject.GetComponent<Renderer>();
-                clothingBase0.enabled = false;
+                var clothingBase = createdPrefab.transform.Find("Cube").gameObject.GetComponent<Renderer>();
+                clothingBase.enabled = false;
 
                 Transform torsoBone = armatureBone.transform;
 

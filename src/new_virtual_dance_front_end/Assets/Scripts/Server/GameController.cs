@@ -155,9 +155,9 @@ public class GameController : MonoBehaviour
         }
     }
 
-    void CreateNumberOfPeople(int x, float xMax, float zMax)
+    void CreateNumberOfPeople(int numberOfPeople, float xMax, float zMax)
     {
-        int randomNum = Random.Range(0, x);
+        int randomNum = Random.Range(0, numberOfPeople);
         thingToKnow = allItems[Random.Range(0, allItems.Length)];
         Debug.Log("The specific item: " + thingToKnow.name);
         hintText.text = CreateHint(thingToKnow.name);
@@ -188,7 +188,7 @@ public class GameController : MonoBehaviour
             type = 5;
         }
 
-        for (int i = 0; i < x; i++)
+        for (int i = 0; i < numberOfPeople; i++)
         {
             var personType = Random.Range(0, 6);
 

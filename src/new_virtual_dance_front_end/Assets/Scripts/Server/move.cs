@@ -7,7 +7,7 @@ public class move : MonoBehaviour
     public float rangeOfWalk;
     Vector3 startingPosition;
     Vector3 endingPosition;
-    Vector3 normalizedPosition;
+    Vector3 offsetFromStart;
 
     public float speed;
     float length;
@@ -27,7 +27,7 @@ public class move : MonoBehaviour
         rangeOfWalk = 5f;
         startingPosition = transform.position;
         initialPosition = transform.position;
-        normalizedPosition = new Vector3(0f, 0f, 0f);
+        offsetFromStart = new Vector3(0f, 0f, 0f);
         isMoving = false;
 
         controller = GetComponent<CharacterController>();
@@ -40,9 +40,9 @@ public class move : MonoBehaviour
     {
         if (!isMoving)
         {
-            var newPos = new Vector3(Random.Range(-normalizedPosition.x - rangeOfWalk, rangeOfWalk - normalizedPosition.x), transform.position.y, Random.Range(-normalizedPosition.z - rangeOfWalk, rangeOfWalk - normalizedPosition.z));
-            normalizedPosition.Set(normalizedPosition.x + newPos.x, 0f, normalizedPosition.z + newPos.z);
-            endingPosition = startingPosition + normalizedPosition;
+            var newPos = new Vector3(Random.Range(-offsetFromStart.x - rangeOfWalk, rangeOfWalk - offsetFromStart.x), transform.position.y, Random.Range(-offsetFromStart.z - rangeOfWalk, rangeOfWalk - offsetFromStart.z));
+            offsetFromStart.Set(offsetFromStart.x + newPos.x, 0f, offsetFromStart.z + newPos.z);
+            endingPosition = startingPosition + offsetFromStart;
             isMoving = true;
             startTime = Time.time;
             length = Vector3.Distance(transform.position, endingPosition);

@@ -151,18 +151,18 @@ namespace UnityEngine
             localRotation = localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
         }
 
-        public Transform Find(string n)
+        public Transform Find(string childName)
         {
-            return children.FirstOrDefault(child => child.name == n);
+            return children.FirstOrDefault(child => child.name == childName);
         }
 
         // keeps the world position and rotation
-        public void SetParent(Transform p)
+        public void SetParent(Transform newParent)
         {
             var worldPosition = position;
             var worldRotation = rotation;
             parent?.children.Remove(this);
-            parent = p;
+            parent = newParent;
             parent?.children.Add(this);
             position = worldPosition;
             rotation = worldRotation;
